@@ -1,0 +1,76 @@
+using System.IO;
+using System.Xml;
+using Xunit;
+
+namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
+{
+    public class XmlFileConfiguraionManagerTests
+    {
+        private static XmlNode Node(string path, string xpath)
+        {
+            var document = new XmlDocument();
+            document.Load(path);
+            return document.SelectSingleNode(xpath);
+        }
+
+        [Fact]
+        public void SavedValuesComeBackInNewObject()
+        {
+            var path = TestFiles.Write("<Settings />");
+            new TestSettings(new XmlFileConfiguraionManager(path)).SaveEdited();
+
+            Assert.Equal(TestSettings.EditedValues, new TestSettings(new XmlFileConfiguraionManager(path)).Values);
+        }
+
+        [Fact]
+        public void SaveCreatesSectionAndKeepsOtherSectionsAndUnknownElements()
+        {
+            var path = TestFiles.Write("<Settings><Other><Extra>kept</Extra></Other></Settings>");
+            var manager = new XmlFileConfiguraionManager(path);
+            var other = new TestSettings(manager, "Other");
+
+            new TestSettings(manager).Save();
+            other.Save();
+
+            Assert.Equal("kept", other.ConfigItems["Extra"]);
+            Assert.Equal("kept", Node(path, "/Settings/Other/Extra").InnerText);
+            Assert.Equal("7", Node(path, "/Settings/Other/Count").InnerText);
+            Assert.Equal("7", Node(path, "/Settings/Group/Count").InnerText);
+        }
+
+        [Fact]
+        public void MarkupIsStoredAsElementsAndGroupedNumberIsReadAsInt()
+        {
+            var path = TestFiles.Write("<Settings><Group><Count>1,000</Count></Group></Settings>");
+            var settings = new TestSettings(new XmlFileConfiguraionManager(path)) { Text = "<Col name=\"a\"/>" };
+            settings.Save();
+
+            var reloaded = new TestSettings(new XmlFileConfiguraionManager(path));
+
+            Assert.Equal(1000, settings.Count);
+            Assert.NotNull(Node(path, "/Settings/Group/Text/Col[@name='a']"));
+            Assert.Equal("<Col name=\"a\" />", reloaded.Text);
+        }
+
+        [Fact]
+        public void ReadOnlyFileMarksGroupAndIsNotWritten()
+        {
+            var path = TestFiles.Write("<Settings><Group><Count>3</Count></Group></Settings>");
+            File.SetAttributes(path, FileAttributes.ReadOnly);
+            var settings = new TestSettings(new XmlFileConfiguraionManager(path)) { Count = 9 };
+
+            settings.Save();
+
+            Assert.True(settings.IsReadOnly());
+            Assert.Equal("<Settings><Group><Count>3</Count></Group></Settings>", File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void MissingFileThrows()
+        {
+            var path = Path.Combine(Path.GetDirectoryName(TestFiles.Write("<Settings />")), "missing.xml");
+
+            Assert.Throws<FileNotFoundException>(() => new XmlFileConfiguraionManager(path));
+        }
+    }
+}
