@@ -108,10 +108,8 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
 
         private void btnClose_Click(object sender, EventArgs e)
         {
-            // Values are restored before the result is set, so the caller sees the earlier values
-            // on Cancel. Escape also runs this handler, because btnCancel is the form's
-            // CancelButton.
-            RestoreAll();
+            // Escape also runs this handler, because btnCancel is the form's CancelButton. The
+            // values are restored as the form closes.
             this.DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -123,6 +121,14 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             SaveAll();
             this.DialogResult = DialogResult.OK;
             Close();
+        }
+
+        private void ConfigForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Every close but OK restores the values before the dialog returns, so the caller sees
+            // the earlier values after Cancel, Escape or the window's close button alike.
+            if (this.DialogResult != DialogResult.OK)
+                RestoreAll();
         }
 
         private void ConfigForm_Load(object sender, EventArgs e)
@@ -230,6 +236,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             Controls.Add(ConfigTabs);
             Name = "ConfigForm";
             Text = "ConfigForm";
+            FormClosing += ConfigForm_FormClosing;
             Load += ConfigForm_Load;
             ResumeLayout(false);
         }

@@ -41,6 +41,16 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
             return form.ShowDialog();
         }
 
+        /// <summary>
+        /// Shows the dialog, closes it as the window's close button does once it is up and returns
+        /// the dialog result.
+        /// </summary>
+        private static DialogResult CloseWindow(ConfigForm form)
+        {
+            form.Shown += (sender, e) => form.Close();
+            return form.ShowDialog();
+        }
+
         private static TestSettings NewFileSettings(string path) => new TestSettings(new XmlFileConfiguraionManager(path), "Lathe");
 
         private static TestSettings NewRegistrySettings(string rootKeyPath) => new TestSettings(
@@ -82,8 +92,10 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
             Assert.Equal("boring", NewRegistrySettings(rootKeyPath).Text);
         }
 
-        [Fact]
-        public void CancelPutsBackEarlierValues()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CancelPutsBackEarlierValues(bool closeWindow)
         {
             var settings = NewFileSettings(TestFiles.Write("<Settings><Lathe><Count>5</Count></Lathe></Settings>"));
 
@@ -91,7 +103,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
             {
                 settings.Count = 99;
 
-                Assert.Equal(DialogResult.Cancel, Press(form, false));
+                Assert.Equal(DialogResult.Cancel, closeWindow ? CloseWindow(form) : Press(form, false));
             }
 
             Assert.Equal(5, settings.Count);
