@@ -137,19 +137,20 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             double doubleValue;
             DateTime dtValue;
 
-            // Order decides the type: "true" becomes a bool and "42" an int. "1,000" fails the
-            // current-culture int parse, then parses with en-US as 1000.
+            // Order decides the type: "true" becomes a bool and "42" an int. Save writes numbers in
+            // the current culture, so its double parse comes before the en-US int parse, which
+            // would read a decimal comma as a thousands separator and "2,5" as 25.
             if (bool.TryParse(value, out bValue))
                 return bValue;
 
             if (int.TryParse(value, out intValue))
                 return intValue;
 
-            if (int.TryParse(value, NumberStyles.Any, EnglishUS, out intValue))
-                return intValue;
-
             if (double.TryParse(value, out doubleValue))
                 return doubleValue;
+
+            if (int.TryParse(value, NumberStyles.Any, EnglishUS, out intValue))
+                return intValue;
 
             if (double.TryParse(value, NumberStyles.Any, EnglishUS, out doubleValue))
                 return doubleValue;

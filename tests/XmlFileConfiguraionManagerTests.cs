@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using Xunit;
@@ -13,13 +14,27 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
             return document.SelectSingleNode(xpath);
         }
 
-        [Fact]
-        public void SavedValuesComeBackInNewObject()
+        /// <summary>
+        /// Saves and loads in the given culture; sv-SE writes a decimal comma.
+        /// </summary>
+        [Theory]
+        [InlineData("")]
+        [InlineData("sv-SE")]
+        public void SavedValuesComeBackInNewObject(string culture)
         {
-            var path = TestFiles.Write("<Settings />");
-            new TestSettings(new XmlFileConfiguraionManager(path)).SaveEdited();
+            var machineCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                var path = TestFiles.Write("<Settings />");
+                new TestSettings(new XmlFileConfiguraionManager(path)).SaveEdited();
 
-            Assert.Equal(TestSettings.EditedValues, new TestSettings(new XmlFileConfiguraionManager(path)).Values);
+                Assert.Equal(TestSettings.EditedValues, new TestSettings(new XmlFileConfiguraionManager(path)).Values);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = machineCulture;
+            }
         }
 
         [Fact]
