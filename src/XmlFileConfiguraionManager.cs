@@ -60,9 +60,9 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             string sConfigValue;
             foreach (XmlNode item in sectionNode.ChildNodes)
             {
-                // An element with child elements but no text has an empty InnerText. Its inner XML
-                // is kept as indented text instead.
-                if (string.IsNullOrEmpty(item.InnerText))
+                // An element with child elements, or with no text, keeps its inner XML as indented
+                // text, so markup that Save stored comes back whole.
+                if (string.IsNullOrEmpty(item.InnerText) || item.SelectSingleNode("*") != null)
                     sConfigValue = FormatXmlString(item.InnerXml);
                 else
                     sConfigValue = item.InnerText;

@@ -57,14 +57,14 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
         public void MarkupIsStoredAsElementsAndGroupedNumberIsReadAsInt()
         {
             var path = TestFiles.Write("<Settings><Group><Count>1,000</Count></Group></Settings>");
-            var settings = new TestSettings(new XmlFileConfiguraionManager(path)) { Text = "<Col name=\"a\"/>" };
+            var settings = new TestSettings(new XmlFileConfiguraionManager(path)) { Text = "<Col name=\"a\">x</Col>" };
             settings.Save();
 
             var reloaded = new TestSettings(new XmlFileConfiguraionManager(path));
 
             Assert.Equal(1000, settings.Count);
             Assert.NotNull(Node(path, "/Settings/Group/Text/Col[@name='a']"));
-            Assert.Equal("<Col name=\"a\" />", reloaded.Text);
+            Assert.Equal("<Col name=\"a\">x</Col>", reloaded.Text);
         }
 
         [Fact]
