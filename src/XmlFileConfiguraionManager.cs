@@ -58,7 +58,8 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
                 return;
 
             string sConfigValue;
-            foreach (XmlNode item in sectionNode.ChildNodes)
+            // Only elements are items; comments and other nodes in the section are skipped.
+            foreach (XmlNode item in sectionNode.SelectNodes("*"))
             {
                 // An element with child elements, or with no text, keeps its inner XML as indented
                 // text, so markup that Save stored comes back whole.

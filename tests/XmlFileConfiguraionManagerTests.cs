@@ -38,9 +38,9 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
         }
 
         [Fact]
-        public void SaveCreatesSectionAndKeepsOtherSectionsAndUnknownElements()
+        public void SaveCreatesSectionAndKeepsOtherSectionsUnknownElementsAndComments()
         {
-            var path = TestFiles.Write("<Settings><Other><Extra>kept</Extra></Other></Settings>");
+            var path = TestFiles.Write("<Settings><Other><!--note--><Extra>kept</Extra></Other></Settings>");
             var manager = new XmlFileConfiguraionManager(path);
             var other = new TestSettings(manager, "Other");
 
@@ -49,6 +49,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration.Tests
 
             Assert.Equal("kept", other.ConfigItems["Extra"]);
             Assert.Equal("kept", Node(path, "/Settings/Other/Extra").InnerText);
+            Assert.Equal("note", Node(path, "/Settings/Other/comment()").Value);
             Assert.Equal("7", Node(path, "/Settings/Other/Count").InnerText);
             Assert.Equal("7", Node(path, "/Settings/Group/Count").InnerText);
         }
