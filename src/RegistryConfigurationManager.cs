@@ -43,8 +43,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
         }
 
         /// <summary>
-        /// Each read creates the key if absent and returns a fresh handle, so settings keys exist
-        /// even before the first save.
+        /// Each read creates the key if absent and returns a fresh writable handle.
         /// </summary>
         private RegistryKey RootKey
         {
@@ -72,7 +71,13 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
 
         public void Load(IConfiguration configuration)
         {
-            RegistryKey configurationKey = RootKey.CreateSubKey(configuration.Name);
+            // The group key is opened for reading only, so a user who may not write to the hive can
+            // still load. A group that was never saved has no key and leaves the items and the
+            // read-only flag unchanged.
+            RegistryKey configurationKey = (regHive == RegHive.LocalMachine ? Registry.LocalMachine : Registry.CurrentUser)
+                .OpenSubKey(rootKeyPath + @"\" + configuration.Name);
+            if (configurationKey == null)
+                return;
 
             // Values already in the registry overwrite matching items; items with no registry
             // value keep their current contents.
