@@ -43,7 +43,8 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
         }
 
         /// <summary>
-        /// Each read creates the key if absent and returns a fresh writable handle.
+        /// Each read creates the key if absent and returns a fresh writable handle, which the caller
+        /// closes.
         /// </summary>
         private RegistryKey RootKey
         {
@@ -107,15 +108,15 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
         /// </summary>
         public void Save(IConfiguration configuration)
         {
-            RegistryKey configurationKey = RootKey.CreateSubKey(configuration.Name);
-
-            foreach (KeyValuePair<string, object> item in configuration.ConfigItems)
+            using (RegistryKey rootKey = RootKey)
+            using (RegistryKey configurationKey = rootKey.CreateSubKey(configuration.Name))
             {
-                // The registry value kind is inferred from the item's runtime type.
-                configurationKey.SetValue(item.Key, item.Value);
+                foreach (KeyValuePair<string, object> item in configuration.ConfigItems)
+                {
+                    // The registry value kind is inferred from the item's runtime type.
+                    configurationKey.SetValue(item.Key, item.Value);
+                }
             }
-
-            configurationKey.Close();
         }
 
         #endregion
