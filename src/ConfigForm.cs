@@ -106,7 +106,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             }
         }
 
-        private void btnClose_Click(object sender, EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             // Escape also runs this handler, because btnCancel is the form's CancelButton. The
             // values are restored as the form closes.
@@ -211,7 +211,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             btnCancel.TabIndex = 3;
             btnCancel.Text = "Storno";
             btnCancel.UseVisualStyleBackColor = true;
-            btnCancel.Click += btnClose_Click;
+            btnCancel.Click += btnCancel_Click;
             // 
             // btnOK
             // 
