@@ -89,7 +89,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
                 tab.Enabled = false;
 
             ConfigTabs.TabPages.Add(tab);
-            configsOnForm.Add(tab.configControl);
+            configsOnForm.Add(tab.ConfigControl);
         }
 
         private void AddTab(IConfigControl configCtrl)
@@ -102,7 +102,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
                 if (configCtrl.Configuration.IsReadOnly())
                     tab.Enabled = false;
                 ConfigTabs.TabPages.Add(tab);
-                configsOnForm.Add(tab.configControl);
+                configsOnForm.Add(tab.ConfigControl);
             }
         }
 

@@ -9,27 +9,27 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
     {
         #region FIELDS
 
-        private ConfigGrid cg;
+        private ConfigGrid configGrid;
 
-        private IConfigControl cc;
+        private IConfigControl configControl;
 
         #endregion FIELDS
 
         #region CONSTRUCTORS
 
-        private ConfigTab(IConfiguration Config) : this(Config, Config.DisplayName)
+        private ConfigTab(IConfiguration config) : this(config, config.DisplayName)
         {
         }
 
-        public ConfigTab(IConfiguration Config, string title)
+        public ConfigTab(IConfiguration config, string title)
         {
             // Only this constructor creates a ConfigGrid. With a caller-supplied control,
             // configGrid stays null and only configControl is set.
-            cg = new ConfigGrid(Config);
-            cg.Dock = DockStyle.Fill;
+            configGrid = new ConfigGrid(config);
+            configGrid.Dock = DockStyle.Fill;
             this.Text = title;
-            this.Controls.Add(cg);
-            cc = cg;
+            this.Controls.Add(configGrid);
+            configControl = configGrid;
         }
 
         /// <summary>
@@ -46,16 +46,16 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             cfgCtrl.NativeControl.Dock = DockStyle.Fill;
             this.Text = title;
             this.Controls.Add(cfgCtrl.NativeControl);
-            cc = cfgCtrl;
+            configControl = cfgCtrl;
         }
 
         #endregion CONSTRUCTORS
 
         #region PROPERTIES
 
-        public IConfigControl configControl => cc;
+        public IConfigControl ConfigControl => configControl;
 
-        public ConfigGrid configGrid => cg;
+        public ConfigGrid ConfigGrid => configGrid;
 
         #endregion PROPERTIES
     }
