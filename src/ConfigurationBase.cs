@@ -109,8 +109,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
 
             try
             {
-                dblValue = Convert.ToDouble(configValue);
-                return dblValue;
+                return Convert.ToDouble(configValue);
             }
             catch
             {

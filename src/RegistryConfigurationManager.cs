@@ -97,7 +97,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             // A default (unnamed) value on the group key, whatever its content, marks the group
             // read-only.
             object readOnlyValue = configurationKey.GetValue("");
-            configuration.SetReadOnly((readOnlyValue != null));
+            configuration.SetReadOnly(readOnlyValue != null);
 
             configurationKey.Close();
         }
