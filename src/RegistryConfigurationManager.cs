@@ -68,7 +68,7 @@ namespace Valrizo.EvneRa.MfgCommon.Configuration
             }
         }
 
-        #region IConfigurationManager Members
+        #region IConfigManager Members
 
         public void Load(IConfiguration configuration)
         {
